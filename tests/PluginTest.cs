@@ -65,6 +65,9 @@ namespace tests
       Frame();
     }
 
+    // The game calls one of its own private methods, as it does in play.
+    protected static void CallPrivate(object target, string method) => AccessTools.Method(target.GetType(), method).Invoke(target, null);
+
     protected string Screen => string.Join("\n", GUILayout.Screen);
 
     public void Dispose()
