@@ -112,5 +112,6 @@ static void State()
     Console.WriteLine($"damageable: {GameManager.instance.player.dmgEvent.damagable}");
     Console.WriteLine($"character input: {MainUI.instance.characterInput}");
   }
+  Console.WriteLine($"selected save file: {MainMenuStat.instance.selectedSaveFile}");
   Console.WriteLine($"save files: {(Directory.Exists("Saves") ? string.Join(", ", Directory.GetFiles("Saves").Select(Path.GetFileName).Order()) : "")}");
 }
