@@ -60,7 +60,8 @@ namespace UnityEngine
       return s_clicks.Remove((label, s_labels_drawn[label]));
     }
 
-    // Draws the window, then drops the input that no control took.
+    // Draws the window, then drops the input that no control took. Input given while no window
+    // is drawn waits for the next window.
     public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text)
     {
       s_labels_drawn.Clear();
