@@ -162,7 +162,7 @@ namespace allezo
             var patchMethod = AccessTools.Method(typeof(hook), nameof(NPCAffinityScale));
 
             var codes = instructions.ToList();
-            for (var i = 0; i < instructions.Count(); i++)
+            for (var i = 0; i < codes.Count; i++)
             {
                 if (codes[i].opcode == System.Reflection.Emit.OpCodes.Add || codes[i].opcode == System.Reflection.Emit.OpCodes.Sub)
                 {
@@ -187,7 +187,7 @@ namespace allezo
             var patchMethod = AccessTools.Method(typeof(hook), nameof(NPCAffinityScale));
 
             var codes = instructions.ToList();
-            for (var i = 0; i < instructions.Count(); i++)
+            for (var i = 0; i < codes.Count; i++)
             {
                 // Every int add in the method gets a scaling call placed before it.
                 if (codes[i].opcode == System.Reflection.Emit.OpCodes.Add)
@@ -217,7 +217,7 @@ namespace allezo
             var patchMethod = AccessTools.Method(typeof(hook), nameof(FeedMagnusAffinityScale));
 
             var codes = instructions.ToList();
-            for (var i = 0; i < instructions.Count(); i++)
+            for (var i = 0; i < codes.Count; i++)
             {
                 if (codes[i].opcode == System.Reflection.Emit.OpCodes.Callvirt && (System.Reflection.MethodInfo)codes[i].operand == affectionMethod)
                 {

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection.Emit;
 using System.Threading;
+using HarmonyLib;
 using Xunit;
 
 namespace tests
@@ -8,6 +12,12 @@ namespace tests
   public class GameTests : PluginTest
   {
     static DateTime Clock => TimeManager.Instance.Clock;
+
+    // Runs one of the plug-in's transpilers over the given instructions and counts the scaling calls placed.
+    static int ScalingCalls(string transpiler, params CodeInstruction[] codes) =>
+      ((IEnumerable<CodeInstruction>)AccessTools.Method("allezo.hook:" + transpiler).Invoke(null, new object[] { codes })).Count(code => code.opcode == OpCodes.Call);
+
+    static CodeInstruction[] Codes(params OpCode[] opcodes) => opcodes.Select(opcode => new CodeInstruction(opcode)).ToArray();
 
     [Fact]
     public void Clock_follows_time_speed_reverse_time_and_standstill()
@@ -77,6 +87,8 @@ namespace tests
       barn.BrushMagnus();
       barn.TalkToMagnus();
       Assert.Equal(2 * (20 + 4 + 6 + 3), barn.intimacy);
+      CodeInstruction food = new CodeInstruction(OpCodes.Callvirt, AccessTools.Method(typeof(IntimacyConfigSo), nameof(IntimacyConfigSo.CheckAffectionGainFromFood)));
+      Assert.Equal(3, ScalingCalls("FeedMagnusTranspiler", food, food.Clone(), food.Clone()));
     }
 
     [Fact]
@@ -95,6 +107,8 @@ namespace tests
       NPCAffection.instance.AddAffectionFromGift(1, 2);
       NPCChatManager.instance.GetDialogue();
       Assert.Equal(3 * (5 + 1 + 2 + 10), NPCAffection.instance.affection);
+      Assert.Equal(3, ScalingCalls("AddAffectionFromGiftTranspiler", Codes(OpCodes.Add, OpCodes.Sub, OpCodes.Add, OpCodes.Ret)));
+      Assert.Equal(3, ScalingCalls("GetDialogueTranspiler", Codes(OpCodes.Add, OpCodes.Add, OpCodes.Add, OpCodes.Ret)));
     }
 
     [Fact]
