@@ -865,9 +865,7 @@ namespace allezo
       GUILayout.Box("Time Speed Scale: " + m_time_scale.ToString());
       if (m_use_sliders)
       {
-        // These bounds match MIN_TIME_SCALE and MAX_TIME_SCALE. The same pairing holds for the run
-        // and taming rows.
-        m_time_scale = GUILayout.HorizontalSlider(m_time_scale, 0.0f, 20.0f);
+        m_time_scale = GUILayout.HorizontalSlider(m_time_scale, MIN_TIME_SCALE, MAX_TIME_SCALE);
         m_time_scale_text = m_time_scale.ToString();
       }
       else
@@ -880,7 +878,7 @@ namespace allezo
       GUI.changed = false;
       if (m_use_sliders)
       {
-        m_run_scale = GUILayout.HorizontalSlider(m_run_scale, 1.0f, 4.0f);
+        m_run_scale = GUILayout.HorizontalSlider(m_run_scale, MIN_RUN_SCALE, MAX_RUN_SCALE);
         m_run_scale_text = m_run_scale.ToString();
       }
       else
@@ -897,7 +895,7 @@ namespace allezo
       GUILayout.Box("EXP Gain Scale: " + m_exp_scale.ToString());
       if (m_use_sliders)
       {
-        m_exp_scale = GUILayout.HorizontalSlider(m_exp_scale, 1.0f, MAX_EXP_SCALE);
+        m_exp_scale = GUILayout.HorizontalSlider(m_exp_scale, MIN_EXP_SCALE, MAX_EXP_SCALE);
         m_exp_scale_text = m_exp_scale.ToString();
       }
       else
@@ -907,7 +905,7 @@ namespace allezo
       GUILayout.Box("Life Skill EXP Gain Scale: " + m_life_skill_exp_scale.ToString());
       if (m_use_sliders)
       {
-        m_life_skill_exp_scale = GUILayout.HorizontalSlider(m_life_skill_exp_scale, 1.0f, MAX_LIFE_SKILL_EXP_SCALE);
+        m_life_skill_exp_scale = GUILayout.HorizontalSlider(m_life_skill_exp_scale, MIN_LIFE_SKILL_EXP_SCALE, MAX_LIFE_SKILL_EXP_SCALE);
         m_life_skill_exp_scale_text = m_life_skill_exp_scale.ToString();
       }
       else
@@ -917,7 +915,7 @@ namespace allezo
       GUILayout.Box("Taming Difficulty Scale: " + m_taming_difficulty_scale.ToString());
       if (m_use_sliders)
       {
-        m_taming_difficulty_scale = GUILayout.HorizontalSlider(m_taming_difficulty_scale, 0.0f, 2.0f);
+        m_taming_difficulty_scale = GUILayout.HorizontalSlider(m_taming_difficulty_scale, MIN_TAMING_DIFFICULTY_SCALE, MAX_TAMING_DIFFICULTY_SCALE);
         m_taming_difficulty_scale_text = m_taming_difficulty_scale.ToString();
       }
       else
@@ -928,7 +926,7 @@ namespace allezo
       GUILayout.BeginVertical();
       if (GUILayout.Button("Reset"))
       {
-        m_time_scale = 1.0f;
+        m_time_scale = DEFAULT_TIME_SCALE;
         m_time_scale_text = m_time_scale.ToString();
       }
       if (!m_use_sliders && GUILayout.Button("Set"))
@@ -936,7 +934,7 @@ namespace allezo
         float new_time_scale = m_time_scale;
         if (float.TryParse(m_time_scale_text, out new_time_scale))
         {
-          m_time_scale = Mathf.Clamp(new_time_scale, 0.0f, 20.0f);
+          m_time_scale = Mathf.Clamp(new_time_scale, MIN_TIME_SCALE, MAX_TIME_SCALE);
           m_time_scale_text = m_time_scale.ToString();
         }
       }
@@ -946,7 +944,7 @@ namespace allezo
       GUI.changed = false;
       if (GUILayout.Button("Reset"))
       {
-        m_run_scale = 1.0f;
+        m_run_scale = DEFAULT_RUN_SCALE;
         m_run_scale_text = m_run_scale.ToString();
       }
       if (!m_use_sliders && GUILayout.Button("Set"))
@@ -954,7 +952,7 @@ namespace allezo
         float new_run_scale = m_run_scale;
         if (float.TryParse(m_run_scale_text, out new_run_scale))
         {
-          m_run_scale = Mathf.Clamp(new_run_scale, 1.0f, 4.0f);
+          m_run_scale = Mathf.Clamp(new_run_scale, MIN_RUN_SCALE, MAX_RUN_SCALE);
           m_run_scale_text = m_run_scale.ToString();
         }
       }
@@ -965,7 +963,7 @@ namespace allezo
       if (m_use_sliders) GUILayout.FlexibleSpace();
       if (GUILayout.Button("Reset"))
       {
-        m_exp_scale = 1.0f;
+        m_exp_scale = DEFAULT_EXP_SCALE;
         m_exp_scale_text = m_exp_scale.ToString();
       }
       if (!m_use_sliders && GUILayout.Button("Set"))
@@ -973,14 +971,14 @@ namespace allezo
         float new_exp_scale = m_exp_scale;
         if (float.TryParse(m_exp_scale_text, out new_exp_scale))
         {
-          m_exp_scale = Mathf.Clamp(new_exp_scale, 1.0f, MAX_EXP_SCALE);
+          m_exp_scale = Mathf.Clamp(new_exp_scale, MIN_EXP_SCALE, MAX_EXP_SCALE);
           m_exp_scale_text = m_exp_scale.ToString();
         }
       }
       if (m_use_sliders) GUILayout.FlexibleSpace();
       if (GUILayout.Button("Reset"))
       {
-        m_life_skill_exp_scale = 1.0f;
+        m_life_skill_exp_scale = DEFAULT_LIFE_SKILL_EXP_SCALE;
         m_life_skill_exp_scale_text = m_life_skill_exp_scale.ToString();
       }
       if (!m_use_sliders && GUILayout.Button("Set"))
@@ -988,14 +986,14 @@ namespace allezo
         float new_life_skill_exp_scale = m_life_skill_exp_scale;
         if (float.TryParse(m_life_skill_exp_scale_text, out new_life_skill_exp_scale))
         {
-          m_life_skill_exp_scale = Mathf.Clamp(new_life_skill_exp_scale, 1.0f, MAX_LIFE_SKILL_EXP_SCALE);
+          m_life_skill_exp_scale = Mathf.Clamp(new_life_skill_exp_scale, MIN_LIFE_SKILL_EXP_SCALE, MAX_LIFE_SKILL_EXP_SCALE);
           m_life_skill_exp_scale_text = m_life_skill_exp_scale.ToString();
         }
       }
       if (m_use_sliders) GUILayout.FlexibleSpace();
       if (GUILayout.Button("Reset"))
       {
-        m_taming_difficulty_scale = 1.0f;
+        m_taming_difficulty_scale = DEFAULT_TAMING_DIFFICULTY_SCALE;
         m_taming_difficulty_scale_text = m_taming_difficulty_scale.ToString();
       }
       if (!m_use_sliders && GUILayout.Button("Set"))
@@ -1003,7 +1001,7 @@ namespace allezo
         float new_taming_difficulty_scale = m_taming_difficulty_scale;
         if (float.TryParse(m_taming_difficulty_scale_text, out new_taming_difficulty_scale))
         {
-          m_taming_difficulty_scale = Mathf.Clamp(new_taming_difficulty_scale, 0.0f, 2.0f);
+          m_taming_difficulty_scale = Mathf.Clamp(new_taming_difficulty_scale, MIN_TAMING_DIFFICULTY_SCALE, MAX_TAMING_DIFFICULTY_SCALE);
           m_taming_difficulty_scale_text = m_taming_difficulty_scale.ToString();
         }
       }
