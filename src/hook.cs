@@ -140,8 +140,7 @@ namespace allezo
         [HarmonyPatch(typeof(NPCAffection), "AddAffectionValue")]
         public static bool AddAffectionValuePrefix(ref int _amount)
         {
-            int modified_amount = (int)Mathf.Round(_amount * relegend_utils.singleton.m_npc_affinity_scale);
-            _amount = modified_amount;
+            _amount = (int)Mathf.Round(_amount * relegend_utils.singleton.m_npc_affinity_scale);
             return true;
         }
 

@@ -324,7 +324,7 @@ namespace allezo
       }
       else
       {
-        m_user_ui_scale_text = GUILayout.TextField(m_user_ui_scale_text.ToString());
+        m_user_ui_scale_text = GUILayout.TextField(m_user_ui_scale_text);
         // A failed parse yields 0, which the clamp lifts to 0.5. For example, "abc" shows a
         // pending scale of 0.5. Nothing is applied until Set.
         float.TryParse(m_user_ui_scale_text, out m_user_ui_scale_update);
