@@ -1131,14 +1131,14 @@ namespace allezo
       string filename = slot_to_filename(id);
       bool tmp_enable_autosave = m_enable_autosave;
       m_enable_autosave = true;
-      string tmp = MainMenuStat.instance.selectedSaveFile;
+      string tmp_selected_save_file = MainMenuStat.instance.selectedSaveFile;
       MainMenuStat.instance.selectedSaveFile = filename;
       SaveManager.instance.AutoSave(false);
       // With m_autosave_selected_slot on, the selected file is left pointing at this slot, so
       // later game saves go there too.
       if (!m_autosave_selected_slot)
       {
-        MainMenuStat.instance.selectedSaveFile = tmp;
+        MainMenuStat.instance.selectedSaveFile = tmp_selected_save_file;
       }
       m_enable_autosave = tmp_enable_autosave;
     }
@@ -1151,10 +1151,10 @@ namespace allezo
     {
       bool tmp_enable_autosave = m_enable_autosave;
       m_enable_autosave = true;
-      string tmp = MainMenuStat.instance.selectedSaveFile;
+      string tmp_selected_save_file = MainMenuStat.instance.selectedSaveFile;
       MainMenuStat.instance.selectedSaveFile = filename;
       SaveManager.instance.AutoSave(false);
-      MainMenuStat.instance.selectedSaveFile = tmp;
+      MainMenuStat.instance.selectedSaveFile = tmp_selected_save_file;
       m_enable_autosave = tmp_enable_autosave;
     }
 
